@@ -67,7 +67,7 @@ public class FlurryAgent : MonoBehaviour
 		}
 	}
 	
-	public static void logEvent(string name, Dictionary<string, string> parameters, bool isTimed)
+	public static void logEvent(string name, Dictionary<string, string> parameters, bool isTimed = false)
 	{
 		if(Instance == null)
 		{

@@ -67,7 +67,7 @@ public class MissionDispatcher : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Takes not-complete missions in list order up to dispatchCount, so fewer come back when few
+	/// Takes open missions in list order up to dispatchCount, so fewer come back when few
 	/// remain. The count check follows the add, so a dispatchCount of zero or less still stops
 	/// after the first mission.
 	/// </summary>
@@ -76,7 +76,7 @@ public class MissionDispatcher : MonoBehaviour {
 		List<Mission> result = new List<Mission>();
 		
 		foreach (Mission mission in missions) {
-			if (mission.state == Mission.State.NotComplete)
+			if (mission.state == Mission.State.Opened)
                 {
                     result.Add(mission);
 			}

@@ -1,11 +1,8 @@
 using UnityEngine;
 using System;
 
-[Serializable]
-public class Spot
+public partial class Spot
 {
-	public Vector3 localPosition;
-	
 	public Spot( Vector3 localPosition )
 	{
 		this.localPosition = localPosition;

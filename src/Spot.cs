@@ -8,7 +8,7 @@ using System.Collections.Generic;
 /// Spots inimigos são possíveis posições de Enemies.
 /// </summary>
 [Serializable]
-public class Spot {
+public partial class Spot {
 	/// <summary>
 	/// An offset from the environment's base position; it is added without rotation.
 	/// </summary>
