@@ -25,7 +25,15 @@ public class Host
     public void Start(string scene)
     {
         Engine.LoadLevel(scene == null ? 0 : Engine.SceneIndex(scene));
+        Frame();
+    }
+
+    /// <summary>One frame; when it loaded a scene, one more so that the new scene has started.</summary>
+    void Frame()
+    {
+        int level = Application.loadedLevel;
         Engine.Tick();
+        if (Application.loadedLevel != level) Engine.Tick();
     }
 
     public void Wait(float seconds)
@@ -47,11 +55,11 @@ public class Host
             case "click": return Click(arg);
             case "key":
                 Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
-                Engine.Tick();
+                Frame();
                 return "";
             case "wait": Wait(float.Parse(arg, CultureInfo.InvariantCulture)); return "";
-            case "pause": Engine.Broadcast("OnApplicationPause", true); Engine.Tick(); return "";
-            case "resume": Engine.Broadcast("OnApplicationPause", false); Engine.Tick(); return "";
+            case "pause": Engine.Broadcast("OnApplicationPause", true); Frame(); return "";
+            case "resume": Engine.Broadcast("OnApplicationPause", false); Frame(); return "";
             case "ok":
                 if (Prime31.Alerts.Open.Count == 0) return "no alert\n";
                 Prime31.Alerts.Open.RemoveAt(Prime31.Alerts.Open.Count - 1);
@@ -87,7 +95,7 @@ public class Host
         AutoSpriteControlBase control = go == null ? null : go.GetComponent<AutoSpriteControlBase>();
         if (control == null) return "no control at " + path + "\n";
         string said = control.OnInput(evt) ? "" : path + " takes no input\n";
-        Engine.Tick();
+        Frame();
         return said;
     }
 
@@ -96,7 +104,7 @@ public class Host
         KeyValuePair<Rect, string> button = GUI.Buttons.FirstOrDefault(b => b.Value == text);
         if (button.Value == null) return "no button " + text + "\n";
         GUI.Click(button.Key.center);
-        Engine.Tick();
+        Frame();
         return "";
     }
 

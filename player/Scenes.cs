@@ -27,6 +27,7 @@ public static partial class Scenes
     public static void ShowExtra(StringBuilder screen)
     {
         if (Application.loadedLevelName == "GameScene") ShowRun(screen);
+        if (Application.loadedLevelName == "CreditsScene") screen.Append("credits text at y " + GameObject.Find("CreditsText").transform.position.y.ToString("0") + "\n");
     }
 
     // ---- helpers ----

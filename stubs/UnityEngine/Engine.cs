@@ -44,7 +44,9 @@ namespace UnityEngine
         static readonly List<KeyValuePair<string, Action>> scenes = new List<KeyValuePair<string, Action>>();
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
         static int deferring;
-        static int pendingLevel = -1;
+        static int pendingLevel = -1, pendingFrame;
+        /// <summary>Frames a background (async) scene load takes.</summary>
+        public const int AsyncLoadFrames = 30;
         static AsyncOperation pendingOperation;
 
         /// <summary>Exceptions the scripts threw; Unity logs them and goes on.</summary>
@@ -333,6 +335,7 @@ namespace UnityEngine
         {
             pendingLevel = index;
             pendingOperation = operation;
+            pendingFrame = Frame + (operation != null ? AsyncLoadFrames : 0);
         }
 
         /// <summary>Loads a scene now: destroys what DontDestroyOnLoad does not keep, runs the setup,
@@ -377,7 +380,7 @@ namespace UnityEngine
             GUI.EndFrame();
             Camera.CheckVisibility();
             Input.EndFrame();
-            if (pendingLevel >= 0)
+            if (pendingLevel >= 0 && Frame >= pendingFrame)
             {
                 int level = pendingLevel; AsyncOperation operation = pendingOperation;
                 pendingLevel = -1; pendingOperation = null;
