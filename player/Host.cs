@@ -132,9 +132,10 @@ public class Host
         foreach (Transform child in children) Print(screen, child, path + "/" + NameOf(child, children));
     }
 
+    /// <summary>An object above the screen's top (the HUD's parked item buttons) is off-screen.</summary>
     static void PrintOwn(StringBuilder screen, Transform t, string path)
     {
-        if (!t.gameObject.active) return;
+        if (!t.gameObject.active || t.position.y > UnityEngine.Screen.height) return;
         Renderer r = t.gameObject.renderer;
         SpriteText text = t.gameObject.GetComponent<SpriteText>();
         if (text != null && (r == null || r.enabled)) screen.Append(path + ": \"" + text.Text + "\"\n");
@@ -148,6 +149,7 @@ public class Host
                 : control is UIButton button && button.controlState != UIButton.CONTROL_STATE.NORMAL ? " " + button.controlState : "";
             screen.Append(path + ": <" + control.GetType().Name + (control.text.Length > 0 ? " " + control.text : "") + state + (control.TakesInput ? "" : " disabled") + ">\n");
         }
+        if (t.gameObject.GetComponent<SimpleSprite>() != null && control == null && (r == null || r.enabled)) screen.Append(path + ": (sprite)\n");
         Checkbox box = t.gameObject.GetComponent<Checkbox>();
         if (box != null) { Transform check = t.Find("Check"); screen.Append(path + ": [" + (check != null && check.renderer.enabled ? "x" : " ") + "]\n"); }
     }

@@ -64,7 +64,7 @@ public class AutoSpriteControlBase : MonoBehaviour
         if (evt != POINTER_INFO.INPUT_EVENT.TAP) return true;
         OnTap();
         if (scriptWithMethodToInvoke != null && !string.IsNullOrEmpty(methodToInvoke))
-            scriptWithMethodToInvoke.SendMessage(methodToInvoke, null);
+            Engine.Send(scriptWithMethodToInvoke, methodToInvoke, null);
         return true;
     }
 

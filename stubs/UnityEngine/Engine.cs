@@ -301,6 +301,27 @@ namespace UnityEngine
             if (source is Behaviour b) ((Behaviour)target).enabled = b.enabled;
         }
 
+        /// <summary>As Unity's serialization leaves a script: serialized arrays and lists empty, serialized
+        /// plain classes made, never null.</summary>
+        internal static void Deserialized(object target, int depth)
+        {
+            if (depth > 4 || target.GetType().Namespace == "UnityEngine") return;
+            for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsInitOnly || f.IsNotSerialized || !Serialized(f) || f.GetValue(target) != null) continue;
+                    Type type = f.FieldType;
+                    if (type.IsArray) f.SetValue(target, Array.CreateInstance(type.GetElementType(), 0));
+                    else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(type));
+                    else if (type.IsClass && type.IsSerializable && !typeof(Object).IsAssignableFrom(type) && type != typeof(string) && type.GetConstructor(Type.EmptyTypes) != null)
+                    {
+                        object value = Activator.CreateInstance(type);
+                        Deserialized(value, depth + 1);
+                        f.SetValue(target, value);
+                    }
+                }
+        }
+
         static bool Serialized(FieldInfo f)
         {
             if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) return false;

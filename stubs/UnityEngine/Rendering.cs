@@ -48,11 +48,11 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>The eight corners of a box: the placeholder mesh the scene setups use.</summary>
+        /// <summary>The eight corners of a box, top ones first: the placeholder mesh the scene setups use.</summary>
         public static Mesh Box(Vector3 size)
         {
             Mesh mesh = new Mesh { name = "Box" };
-            mesh.vertices = Enumerable.Range(0, 8).Select(i => Vector3.Scale(size * 0.5f, new Vector3((i & 1) == 0 ? -1 : 1, (i & 2) == 0 ? -1 : 1, (i & 4) == 0 ? -1 : 1))).ToArray();
+            mesh.vertices = Enumerable.Range(0, 8).Select(i => Vector3.Scale(size * 0.5f, new Vector3((i & 1) == 0 ? -1 : 1, (i & 2) == 0 ? 1 : -1, (i & 4) == 0 ? -1 : 1))).ToArray();
             return mesh;
         }
     }
@@ -191,9 +191,10 @@ namespace UnityEngine
 
         public bool Play(string name)
         {
-            foreach (AnimationState s in states.Values) if (s.layer == this[name].layer) s.enabled = false;
-            this[name].enabled = true;
-            this[name].time = 0;
+            AnimationState state = this[name];
+            foreach (AnimationState s in states.Values) if (s.layer == state.layer) s.enabled = false;
+            state.enabled = true;
+            state.time = 0;
             return true;
         }
         public bool Play(string name, AnimationPlayMode mode) { return Play(name); }
