@@ -44,5 +44,37 @@ public class Run
 
     public string Show() { return Host.Show(); }
 
+    /// <summary>Plays the ground run as a user would: a long press of the tap button at each
+    /// platform's end. Stops once done() holds, the run leaves the game scene or time is up.</summary>
+    public bool Play(Func<bool> done, float seconds, bool attack = false)
+    {
+        for (int frame = 0; frame < seconds * 30 && Application.loadedLevelName == "GameScene"; frame++)
+        {
+            if (done()) return true;
+            Character hero = Character.Instance;
+            bool atEdge = PlatformController.Instance.currentPlatform.WorldEnd().x - hero.transform.position.x < 0.8f;
+            if (hero.mode == Character.Mode.Running && hero.controller.isGrounded && atEdge) Do("press HUD/TapButton", "wait 0.25", "release HUD/TapButton");
+            else if (attack && !NaturesTouch.Instance.Activated && EnemyAhead(7) != null) Do("tap HUD/SpecialButton");
+            else Host.Wait(Engine.Step);
+        }
+        return done();
+    }
+
+    /// <summary>A live enemy between 1 and the given distance ahead of the hero, not yet neutralized.</summary>
+    public static Enemy EnemyAhead(float distance)
+    {
+        Vector3 hero = Character.Instance.transform.position;
+        return ((Enemy[])UnityEngine.Object.FindObjectsOfType(typeof(Enemy))).FirstOrDefault(e => !e.neutralized
+            && e.transform.position.x - hero.x > 1 && e.transform.position.x - hero.x < distance && Math.Abs(e.transform.position.y - hero.y) < 2);
+    }
+
+    /// <summary>From the menu's Play to the running hero, through the first-run help.</summary>
+    public void StartRun()
+    {
+        Do("tap Buttons/Play", "wait 1.5");
+        if (Profile.MustShowHelp) Do("tap HelpPopup/PlayButton", "tap HelpPopup/PlayButton", "wait 0.1");
+        Do("tap CurrentMissions/PlayButton");
+    }
+
     public static T Find<T>() where T : UnityEngine.Object { return (T)UnityEngine.Object.FindObjectOfType(typeof(T)); }
 }
