@@ -12,7 +12,7 @@ public static partial class Scenes
     {
         Character hero = Character.Instance;
         if (hero == null) return;
-        GameObject mesh = new[] { hero.meshs.running, hero.meshs.flying, hero.meshs.ragdoll, hero.meshs.comet }.FirstOrDefault(m => m.active);
+        GameObject mesh = new[] { hero.meshs.comet, hero.meshs.flying, hero.meshs.ragdoll, hero.meshs.running }.FirstOrDefault(m => m.active && (m.renderer == null || m.renderer.enabled));
         Vector3 p = hero.transform.position;
         foreach (Platform platform in new[] { PlatformController.Instance.currentPlatform, PlatformController.Instance.nextPlatform })
             if (platform != null)
@@ -88,8 +88,8 @@ public static partial class Scenes
         trunk.begin = Vector3.zero;
         trunk.end = new Vector3(0, 12, 0);
         TrunkSpotsHolder spots = new TrunkSpotsHolder { name = name, normalSpots = new List<Spot>(), enemiesSpots = new List<Spot>() };
-        for (float y = 14; y <= 20; y += 2) spots.normalSpots.Add(At(0, y));
-        spots.enemiesSpots.Add(At(0, 12));
+        for (float y = 8; y <= 16; y += 2) spots.normalSpots.Add(At(-3, y));
+        spots.enemiesSpots.Add(At(0, 10));
         Resources.Register("TrunkSpotsHolders/" + name, spots);
         return trunk;
     }
@@ -367,8 +367,10 @@ public static partial class Scenes
         Add<EdgeJump>("EdgeJump");
         Add<UpChecker>("UpChecker");
         MissionManager missions = Add<MissionManager>("MissionManager");
-        MissionCompleted dialog = Add<MissionCompleted>("MissionCompleted");
-        dialog.text = Text(dialog.transform, "Text");
+        // Countdown hides the dialog object alone (Unity 3), so the text is on it.
+        SpriteText dialogText = Text(null, "MissionCompleted");
+        MissionCompleted dialog = Add<MissionCompleted>(dialogText.gameObject);
+        dialog.text = dialogText;
         Add<Countdown>(dialog.gameObject).time = 2;
         dialog.gameObject.SetActiveRecursively(false);
         missions.MissionDialog = dialog.transform;

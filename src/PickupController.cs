@@ -156,6 +156,7 @@ public class PickupController : MonoBehaviour {
 			if (!spawnSpot.spawned) {
 				continue;
 			}
+			UpdateDistributions(spawnSpot);
 			
 			// A drawn kind with no pool is still reported in the list but nothing is placed in the
 			// scene.
