@@ -434,7 +434,23 @@ public static partial class Scenes
         results.loadingScene = loading;
     }
 
-    static void TestCasesScene() { }
-    static void TestBillingScene() { }
-    static void TestAdsScene() { }
+    // ---- test screens, drawn with the immediate GUI ----
+
+    static void TestCasesScene()
+    {
+        GameObject screen = Obj("TestCases");
+        Add<TestCases>(screen).ClientComponent = Add<IlsClientComponent>(screen);
+    }
+
+    static void TestBillingScene()
+    {
+        GameObject screen = Obj("TestBilling");
+        Add<TestBilling>(screen);
+        Add<TestBillingEvents>(screen);
+    }
+
+    static void TestAdsScene()
+    {
+        Add<TestAds>("TestAds");
+    }
 }

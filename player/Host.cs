@@ -105,6 +105,7 @@ public class Host
         if (button.Value == null) return "no button " + text + "\n";
         GUI.Click(button.Key.center);
         Frame();
+        Engine.Tick();
         return "";
     }
 

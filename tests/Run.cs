@@ -17,10 +17,12 @@ public class Run
     static Dictionary<FieldInfo, object> initialStatics;
     public readonly Host Host;
     public readonly string Data;
+    readonly StringWriter log = new StringWriter();
 
     public Run(string data = null, string scene = null)
     {
         RestoreStatics();
+        Console.SetError(log);
         Data = data ?? Directory.CreateTempSubdirectory("run").FullName;
         Host = new Host(Data, 1);
         Host.Start(scene);
@@ -43,6 +45,9 @@ public class Run
     public string Do(params string[] commands) { return string.Concat(commands.Select(Host.Run)); }
 
     public string Show() { return Host.Show(); }
+
+    /// <summary>Unity's log (Debug.Log) since this start.</summary>
+    public string Log { get { return log.ToString(); } }
 
     /// <summary>Plays the ground run as a user would: a long press of the tap button at each
     /// platform's end. Stops once done() holds, the run leaves the game scene or time is up.</summary>

@@ -44,7 +44,7 @@ public class AdAndroid : IAdInterface
 
     public void SetBannerAdSize(string size) { bannerSize = size; }
     public void MoveDisplayAd(int x, int y) { bannerX = x; bannerY = y; }
-    public void GetDisplayAd() { displayAd = TapjoyStatus.TJC_STATUS_DONE; Banner = "banner " + bannerSize + " at (" + bannerX + ", " + bannerY + ")"; }
+    public void GetDisplayAd() { displayAd = TapjoyStatus.TJC_STATUS_DONE; Banner = ("banner " + bannerSize).Trim() + " at (" + bannerX + ", " + bannerY + ")"; }
     public TapjoyStatus GetDisplayAdDataStatus() { return displayAd; }
     public void RefreshDisplayAd() { }
     public void DestroyAdBanner() { Banner = null; displayAd = TapjoyStatus.TJC_STATUS_UPDATING; }
