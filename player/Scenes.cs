@@ -156,6 +156,7 @@ public static partial class Scenes
         // Last but one: its Awake starts the session before PersistentObject's, and on quit the
         // other objects' events go out before it ends the session.
         Add<MakePersistent>(Add<FlurryAgent>("FlurryAgent").gameObject).GetComponent<FlurryAgent>().androidKey = "flurry-android-key";
+        Add<MakePersistent>(Add<Analytics>("Analytics").gameObject).GetComponent<Analytics>().androidKey = "flurry-android-key";
         PersistentObject persistent = Add<PersistentObject>("PersistentObject");
         persistent.tapJoyAppID = "tapjoy-app-id";
         persistent.tapJoySecretKey = "tapjoy-secret-key";

@@ -150,6 +150,15 @@ public class MenuTests
         BillAndroid.getInstance().PayNextPurchaseForTest();
         run.Do("tap Packs/Buy2000");
         FlurryPersistentEvents.AddRun();
+        run.Do("pause");
+        typeof(FlurryPersistentEvents).GetField("timeInitPause", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+            .SetValue(FlurryPersistentEvents.Instance, System.DateTime.Now.AddMinutes(-6));
+        run.Do("resume");
+        Assert.Contains("event Runs per session {Runs=(0 to 2)}", FlurryAndroid.Sent);
+        Assert.Equal(0, FlurryPersistentEvents.Instance.runsPerSession);
+        FlurryPersistentEvents.AddRun();
+        FlurryPersistentEvents.AddRun();
+        FlurryPersistentEvents.AddRun();
         run.Do("quit");
         List<string> sent = FlurryAndroid.Sent;
         Assert.Equal("session start", sent.First());
@@ -159,7 +168,7 @@ public class MenuTests
         Assert.Contains("event Get coins screen", sent);
         Assert.Contains("event Amount of coins bought {Product=com.draladex.skylandrunner.coins_triple}", sent);
         Assert.Contains("event Time to first coin buy {Time=(0 to 2) hours}", sent);
-        Assert.Contains("event Runs per session {Runs=(0 to 2)}", sent);
+        Assert.Equal("event Runs per session {Runs=(2 - 4)}", sent.Last(l => l.StartsWith("event")));
         Assert.Equal("session end", sent.Last());
     }
 }
