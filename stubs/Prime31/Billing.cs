@@ -8,8 +8,6 @@ using UnityEngine;
 public class StoreKitProduct
 {
     public string productIdentifier;
-    public string title;
-    public string price;
 }
 
 public static class BillingEvents
@@ -61,7 +59,7 @@ public class BillAndroid : IBillingInterface
 
     public void requestProductData(string[] productIdentifiers)
     {
-        BillingEvents.productListReceived(productIdentifiers.Select(id => new StoreKitProduct { productIdentifier = id, title = id }).ToList());
+        BillingEvents.productListReceived(productIdentifiers.Select(id => new StoreKitProduct { productIdentifier = id }).ToList());
     }
 
     public void restoreCompletedTransactions() { BillingEvents.restoreFinished(); }

@@ -103,7 +103,6 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
         public static bool GetKey(KeyCode key) { return down.Contains(key); }
         public static bool GetKeyDown(string key) { KeyCode code; return Enum.TryParse(key, true, out code) && down.Contains(code); }
-        public static bool GetKey(string key) { return GetKeyDown(key); }
     }
 
     /// <summary>Immediate GUI: buttons are true in the pass where the player's click lies in them;

@@ -20,7 +20,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal string methodName;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object waitFor;
         internal float resumeAt;
@@ -149,7 +148,7 @@ namespace UnityEngine
         {
             if (Method(target.GetType(), name) == null) return false;
             IEnumerator routine = Call(target, name, value) as IEnumerator;
-            if (routine != null) StartCoroutine((MonoBehaviour)target, routine, name);
+            if (routine != null) StartCoroutine((MonoBehaviour)target, routine);
             return true;
         }
 
@@ -173,23 +172,14 @@ namespace UnityEngine
 
         // ---- coroutines and timers ----
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string name)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            Coroutine co = new Coroutine { owner = owner, methodName = name };
+            Coroutine co = new Coroutine { owner = owner };
             if (routine == null) { co.done = true; return co; }
             co.stack.Push(routine);
             Advance(co);
             if (!co.done) coroutines.Add(co);
             return co;
-        }
-
-        internal static void StopCoroutines(MonoBehaviour owner, string name)
-        {
-            foreach (Coroutine co in coroutines.Where(c => c.owner == owner && (name == null || c.methodName == name)).ToArray())
-            {
-                co.done = true;
-                coroutines.Remove(co);
-            }
         }
 
         static void Advance(Coroutine co)

@@ -32,7 +32,6 @@ namespace UnityEngine
         public Color GetColor(string property) { Color c; return colors.TryGetValue(property, out c) ? c : Color.white; }
         public void SetColor(string property, Color c) { colors[property] = c; }
         public void SetTextureOffset(string property, Vector2 offset) { offsets[property] = offset; }
-        public Vector2 GetTextureOffset(string property) { Vector2 o; return offsets.TryGetValue(property, out o) ? o : Vector2.zero; }
     }
 
     public class Mesh : Object
@@ -60,7 +59,6 @@ namespace UnityEngine
     public class MeshFilter : Component
     {
         public Mesh sharedMesh;
-        public Mesh mesh { get { return sharedMesh; } set { sharedMesh = value; } }
     }
 
     public class Renderer : Component
@@ -203,7 +201,6 @@ namespace UnityEngine
         public void CrossFadeQueued(string name, float fadeLength) { CrossFadeQueued(name); }
         public void CrossFadeQueued(string name) { if (IsPlaying(name) || states.Values.Any(s => s.enabled)) queued.Enqueue(name); else Play(name); }
         public bool IsPlaying(string name) { AnimationState s; return states.TryGetValue(name, out s) && s.enabled; }
-        public bool isPlaying { get { return states.Values.Any(s => s.enabled); } }
 
         void Update()
         {
@@ -222,8 +219,6 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f;
-        public bool loop;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; }
