@@ -48,6 +48,7 @@ namespace UnityEngine
         public static void CaptureScreenshot(string filename, int superSize)
         {
             string path = Path.IsPathRooted(filename) ? filename : Path.Combine(persistentDataPath, filename);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
             File.WriteAllBytes(path, BlankPng(Screen.width, Screen.height));
         }
 

@@ -164,6 +164,23 @@ namespace UnityEngine
             return Cast(start, (end - start).normalized, (end - start).magnitude, out hit);
         }
 
+        /// <summary>As in Unity, a ray starting inside a collider does not hit it; one starting on its
+        /// surface hits it only when it heads into it.</summary>
+        static bool StartsInside(Vector3 o, Vector3 d, Bounds b)
+        {
+            const float eps = 1e-3f;
+            bool onFace = false;
+            for (int axis = 0; axis < 3; axis++)
+            {
+                float p = o[axis], lo = b.min[axis], hi = b.max[axis];
+                if (p < lo - eps || p > hi + eps) return false;
+                bool atLo = p < lo + eps, atHi = p > hi - eps;
+                if ((atLo && d[axis] < 0) || (atHi && d[axis] > 0)) return true;
+                onFace |= atLo || atHi;
+            }
+            return !onFace;
+        }
+
         static bool Cast(Vector3 origin, Vector3 direction, float distance, out RaycastHit hit)
         {
             hit = new RaycastHit();
@@ -171,6 +188,7 @@ namespace UnityEngine
             foreach (Collider c in Live())
             {
                 Bounds b = c.bounds;
+                if (StartsInside(origin, direction, b)) continue;
                 float near = 0f, far = distance;
                 bool miss = false;
                 for (int axis = 0; axis < 3 && !miss; axis++)
