@@ -42,7 +42,13 @@ public class Run
         Application.OpenedUrls.Clear();
     }
 
-    public string Do(params string[] commands) { return string.Concat(commands.Select(Host.Run)); }
+    /// <summary>Runs player commands; a script exception (Unity would log it and go on) fails the test.</summary>
+    public string Do(params string[] commands)
+    {
+        string printed = string.Concat(commands.Select(Host.Run));
+        Assert.Empty(Engine.Errors);
+        return printed;
+    }
 
     public string Show() { return Host.Show(); }
 

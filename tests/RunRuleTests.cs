@@ -56,15 +56,18 @@ public class RunRuleTests
     {
         Run run = Running();
         float howDifficult;
-        Character.Instance.transform.position = new Vector3(150, 0.5f, 0);
+        Transform hero = Character.Instance.transform;
+        Vector3 at = hero.position;
+        hero.position = new Vector3(150, 0.5f, 0);
         Assert.Equal(GameManager.Difficulty.Easy, GameManager.GetDifficulty(out howDifficult));
         Assert.Equal(2f, howDifficult, 3);
+        hero.position = at;
         float speed = global::Running.Instance.speed.x;
-        Character.Instance.transform.position = new Vector3(550, 0.5f, 0);
+        DistanceManager.Instance.LastPosition = hero.position.x - 400;
         run.Do("wait 0.5");
         Assert.Same(GameManager.Instance.medium, GameManager.Instance.currentLevel);
         Assert.Equal(speed * GameManager.Instance.easy.speedIncrease, global::Running.Instance.speed.x, 3);
-        Character.Instance.transform.position = new Vector3(1250, 0.5f, 0);
+        DistanceManager.Instance.LastPosition = hero.position.x - 700;
         run.Do("wait 0.5");
         Assert.Same(GameManager.Instance.hard, GameManager.Instance.currentLevel);
     }
