@@ -329,7 +329,6 @@ public static partial class Scenes
         PauseControl pause = Add<PauseControl>("PausePopup");
         pauseButton.scriptWithMethodToInvoke = pause;
         pauseButton.methodToInvoke = "Pause";
-        Text(pause.transform, "Text", "Paused");
         Button<UIButton>(pause.transform, "ResumeButton", "Resume", pause, "Resume");
         CurrentMissions current = Add<CurrentMissions>("CurrentMissions");
         for (int i = 1; i <= 3; i++)
@@ -348,7 +347,6 @@ public static partial class Scenes
         Button<UIButton>(help.transform, "PlayButton", "Play", help, "Play");
         Button<UIButton>(pause.transform, "HelpButton", "Help", help, "ShowHelpFromPause");
         ContinuePopupControl continuePopup = Add<ContinuePopupControl>("ContinuePopup");
-        Text(continuePopup.transform, "Text", "Continue with the fairy?");
         Button<UIButton>(continuePopup.transform, "YesButton", "Yes", continuePopup, "Yes");
         Button<UIButton>(continuePopup.transform, "NoButton", "No", continuePopup, "No");
         continuePopup.fairyItemData = InventoryDispatcher.getConsumableList().FirstOrDefault(c => c.group == ItemData.ItemGroup.Fairy);
@@ -407,7 +405,6 @@ public static partial class Scenes
         results.bestRun = Text(results.transform, "BestRun");
         results.totalCoins = Text(results.transform, "TotalCoins");
         results.newBest = Sprite<SimpleSprite>(results.transform, "NewBest");
-        Text(results.newBest.transform, "Text", "New best!");
 
         Twitter twitter = Add<Twitter>("Twitter");
         Add<UITextField>("MessageEditText", twitter.transform);
@@ -428,7 +425,6 @@ public static partial class Scenes
 
         LoadingScene loading = Add<LoadingScene>("Loading");
         for (int i = 1; i <= 3; i++) loading.buttons.Add(Add<UIButton>("Dot" + i, loading.transform).transform);
-        Text(loading.transform, "Text", "Loading...");
         loading.objectsToBeDisabled = new List<Transform> { playAgain.transform, tweet.transform, store.transform, ranking.transform, menu.transform };
         loading.gameObject.SetActiveRecursively(false);
         results.loadingScene = loading;

@@ -239,7 +239,6 @@ public static partial class Scenes
         LoadingScene loading = Add<LoadingScene>("Loading");
         loading.buttons = new List<Transform>();
         for (int i = 1; i <= 3; i++) loading.buttons.Add(Add<UIButton>("Dot" + i, loading.transform).transform);
-        Text(loading.transform, "Text", "Loading...");
         loading.objectsToBeDisabled = new List<Transform> { play.transform, equip.transform, missions.transform, credits.transform, options.toogleBtn.transform, face.transform, coins.transform, exit.transform };
         loading.gameObject.SetActiveRecursively(false);
         effect.loadingScene = loading;

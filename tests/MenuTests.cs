@@ -42,7 +42,7 @@ public class MenuTests
         run.Do("tap Buttons/GetCoins");
         Assert.Equal("GetCoins", Application.loadedLevelName);
         run.Do("tap Back", "tap Buttons/Play", "wait 0.3");
-        Assert.Contains("Loading/Text", run.Show());
+        Assert.Contains("Loading/Dot1: <UIButton ACTIVE>", run.Show());
         Assert.DoesNotContain("Buttons/Play", run.Show());
         run.Do("wait 1");
         Assert.Equal("GameScene", Application.loadedLevelName);
