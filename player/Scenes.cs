@@ -162,26 +162,27 @@ public static partial class Scenes
         persistent.tapJoySecretKey = "tapjoy-secret-key";
     }
 
-    static void Consumable(InventoryDispatcher inventory, ItemData.ItemGroup group, string name, string description, float price)
+    static T Item<T>(InventoryDispatcher inventory, ItemData.ItemGroup group, string name, string description, float price) where T : ItemData
     {
-        ConsumableItemData item = Add<ConsumableItemData>(name, inventory.transform);
+        T item = Add<T>(name, inventory.transform);
         item.group = group;
         item.name = name;
         item.description = description;
         item.price = price;
         item.icon = Icon(name);
+        return item;
+    }
+
+    static void Consumable(InventoryDispatcher inventory, ItemData.ItemGroup group, string name, string description, float price)
+    {
+        Item<ConsumableItemData>(inventory, group, name, description, price);
     }
 
     static void Equipment(InventoryDispatcher inventory, ItemData.ItemGroup group, string name, int level, string littleDescription, float price)
     {
-        EquipmentItemData item = Add<EquipmentItemData>(name, inventory.transform);
-        item.group = group;
-        item.name = name;
+        EquipmentItemData item = Item<EquipmentItemData>(inventory, group, name, name + ": " + littleDescription, price);
         item.level = level;
         item.littleDescription = littleDescription;
-        item.description = name + ": " + littleDescription;
-        item.price = price;
-        item.icon = Icon(name);
     }
 
     static Transform Group(MissionDispatcher missions, string name)
