@@ -30,6 +30,16 @@ public class RunRuleTests
     }
 
     [Fact]
+    public void AnAttackThatAppearsOverAnEnemyNeutralizesItWithoutAScriptError()
+    {
+        Run run = Running();
+        Assert.True(run.Play(() => Run.EnemyAhead(1.3f) != null, 60));
+        Enemy enemy = Run.EnemyAhead(1.3f);
+        run.Do("wait 0.1", "tap HUD/SpecialButton", "wait 0.1");
+        Assert.True(enemy.neutralized);
+    }
+
+    [Fact]
     public void NextPlatformsLieAheadWithinTheHeightLimits()
     {
         Run run = Running();

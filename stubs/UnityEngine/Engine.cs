@@ -364,14 +364,22 @@ namespace UnityEngine
                     foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>().ToArray()) Send(b, "OnLevelWasLoaded", index);
         }
 
+        static void StartNew()
+        {
+            foreach (MonoBehaviour b in Behaviours(true))
+                if (!b.started && b.enabled && b.gameObject.live) { b.started = true; Send(b, "Start", null); }
+        }
+
         /// <summary>Runs one frame of 1/30 s.</summary>
         public static void Tick()
         {
             Frame++;
             Time.Advance(Step);
+            // As in Unity, a new behaviour starts before the physics step sends it triggers,
+            // and one made by a trigger starts before the Updates.
+            StartNew();
             Physics.Simulate();
-            foreach (MonoBehaviour b in Behaviours(true))
-                if (!b.started && b.enabled && b.gameObject.live) { b.started = true; Send(b, "Start", null); }
+            StartNew();
             foreach (MonoBehaviour b in Behaviours(true))
                 if (b.started && b.enabled && b.gameObject.live) Send(b, "Update", null);
             foreach (Coroutine co in coroutines.ToArray())
