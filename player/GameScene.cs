@@ -17,6 +17,13 @@ public static partial class Scenes
         foreach (Platform platform in new[] { PlatformController.Instance.currentPlatform, PlatformController.Instance.nextPlatform })
             if (platform != null)
                 screen.Append("platform " + platform.name + " from (" + platform.WorldBegin().x.ToString("0.0") + ", " + platform.WorldBegin().y.ToString("0.0") + ") to (" + platform.WorldEnd().x.ToString("0.0") + ", " + platform.WorldEnd().y.ToString("0.0") + ")\n");
+        foreach (Component thing in Object.FindObjectsOfType(typeof(Enemy)).Concat(Object.FindObjectsOfType(typeof(Pickup))).Cast<Component>().OrderBy(c => c.transform.position.x))
+            if (thing.GetComponentsInChildren<Renderer>().Any(r => r.isVisible))
+            {
+                Enemy enemy = thing as Enemy;
+                Vector3 at = thing.transform.position;
+                screen.Append(thing.name.Replace("(Clone)", "") + " at (" + at.x.ToString("0.0") + ", " + at.y.ToString("0.0") + ")" + (enemy == null ? "" : enemy.neutralized ? ", neutralized" : ", alive") + "\n");
+            }
         screen.Append("hero " + hero.mode + ", mesh " + (mesh != null ? mesh.name : "none") + " at (" + p.x.ToString("0.0") + ", " + p.y.ToString("0.0") + ")" + (GameManager.isPaused() ? ", paused" : "") + "\n");
     }
 
@@ -168,6 +175,7 @@ public static partial class Scenes
         GameObject comet = Obj("Comet", heroObject.transform);
         Comet cometScript = Add<Comet>(comet);
         cometScript.cometHead = Box("CometHead", comet.transform, Vector3.one).transform;
+        comet.SetActiveRecursively(false);
         hero.meshs.running = running;
         hero.meshs.flying = flying;
         hero.meshs.ragdoll = ragdoll;

@@ -38,7 +38,8 @@ public class Host
 
     public void Wait(float seconds)
     {
-        for (int frames = Mathf.CeilToInt(seconds / Engine.Step - 0.001f); frames > 0 && !Quit; frames--) Engine.Tick();
+        for (int frames = Mathf.CeilToInt(seconds / Engine.Step - 0.001f); frames > 0 && !Quit; frames--)
+            if (frames > 1) Engine.Tick(); else Frame();
     }
 
     /// <summary>Runs one command line and returns what it prints.</summary>
@@ -49,7 +50,9 @@ public class Host
         switch (parts[0])
         {
             case "show": return Show();
-            case "tap": return Pointer(arg, POINTER_INFO.INPUT_EVENT.PRESS) + Pointer(arg, POINTER_INFO.INPUT_EVENT.TAP);
+            case "tap":
+                string pressed = Pointer(arg, POINTER_INFO.INPUT_EVENT.PRESS);
+                return pressed != "" ? pressed : Pointer(arg, POINTER_INFO.INPUT_EVENT.TAP);
             case "press": return Pointer(arg, POINTER_INFO.INPUT_EVENT.PRESS);
             case "release": return Pointer(arg, POINTER_INFO.INPUT_EVENT.TAP);
             case "click": return Click(arg);

@@ -28,6 +28,7 @@ public class MenuTests
     public void J2_MenuTogglesSoundOpensFacebookReachesEachScreenAndExitSaves()
     {
         Run run = new Run();
+        Assert.Equal("no control at Buttons/Sond\n", run.Do("tap Buttons/Sond"));
         run.Do("tap Buttons/Sound");
         Assert.Contains("Buttons/Sound: <UIStateToggleBtn Sound state OFF>", run.Show());
         Assert.Equal(0f, AudioListener.volume);

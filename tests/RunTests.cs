@@ -22,6 +22,7 @@ public class RunTests
         Assert.Contains("CurrentMissions/Mission 3/Name: \"Jumper - Novice\"", run.Show());
         Assert.True(GameManager.isPaused());
         run.Do("tap CurrentMissions/PlayButton", "wait 1");
+        Assert.Contains("hero Running, mesh Running", run.Show());
 
         Transform hero = Character.Instance.transform;
         Assert.True(hero.position.x > -20);
@@ -35,8 +36,11 @@ public class RunTests
         Assert.Contains("HUD/Score: \"" + GameResult.Score + "\"", run.Show());
         Assert.True(run.Play(() => Run.EnemyAhead(6) != null, 60));
         Enemy enemy = Run.EnemyAhead(6);
+        Assert.Matches(@"\n(Lumberjack|Treeclimber) at \(.*\), alive\n", run.Show());
+        Assert.Matches(@"\nCrystal at \(", run.Show());
         run.Do("tap HUD/SpecialButton", "wait 0.4");
         Assert.True(enemy.neutralized);
+        Assert.Contains(", neutralized\n", run.Show());
         Assert.Equal(3, LifeManager.Instance.lives);
         Assert.True(run.Play(() => LifeManager.Instance.lives < 3, 60));
         Assert.Contains("HUD/Wood/Life3: <UIStateToggleBtn state Off>", run.Show());
@@ -53,7 +57,7 @@ public class RunTests
         run.StartRun();
         Mission collector = MissionDispatcher.getLastDispatchedMissions()[0];
         Assert.True(run.Play(() => collector.state == Mission.State.Completed, 60, true));
-        run.Do("wait 10");
+        for (int frame = 0; frame < 300 && Application.loadedLevelName == "GameScene"; frame++) run.Do("wait 0.03");
         Assert.Equal("ResultsScene", Application.loadedLevelName);
         int distance = GameResult.Distance, crystals = GameResult.Crystals;
         int coins = crystals + 150 + 300;

@@ -67,6 +67,9 @@ namespace UnityEngine
         [NonSerialized] Material own;
         public Material sharedMaterial;
 
+        /// <summary>Whether the main camera saw it on the last frame.</summary>
+        public bool isVisible { get { return Camera.seen.Contains(this); } }
+
         /// <summary>A per-renderer copy, made on first use.</summary>
         public Material material
         {
@@ -111,7 +114,7 @@ namespace UnityEngine
         public float fieldOfView = 60f;
         public bool orthographic;
         public float orthographicSize = 100f;
-        static readonly HashSet<Renderer> seen = new HashSet<Renderer>();
+        internal static readonly HashSet<Renderer> seen = new HashSet<Renderer>();
 
         public static Camera main
         {
