@@ -35,7 +35,7 @@ public class Profile : MonoBehaviour
 
     /// <summary>
     /// Loads the profile once and pushes its stored state into the mission and inventory lists.
-    /// Returns null if loading failed, so every property accessor then throws on the null result.
+    /// Load gives a new profile when the save file is missing or cannot be read.
     /// </summary>
     private static ProfileData getDataSingleton()
     {
@@ -225,7 +225,7 @@ public class Profile : MonoBehaviour
     /// <summary>
     /// Reads the Base64 AES file, decrypts it and deserializes the XML. A missing file yields a
     /// fresh in-memory profile that is not yet on disk; a corrupt or undecryptable file is logged
-    /// and yields null.
+    /// and yields one too, which the next save writes over it.
     /// </summary>
     private static ProfileData Load()
     {
@@ -283,7 +283,12 @@ public class Profile : MonoBehaviour
             }
         }
 
-        return null;
+        ProfileData newData = new ProfileData();
+        newData.missionsData = new List<int>();
+        newData.consumableItemsCount = new List<int>();
+        newData.equipmentItemsBought = new List<bool>();
+        newData.currentEquippedItem = -1;
+        return newData;
     }
 
     /// <summary>

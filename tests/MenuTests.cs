@@ -22,6 +22,14 @@ public class MenuTests
 
         new Run(run.Data);
         Assert.Equal(id, Profile.userId);
+
+        // A truncated save starts over with a new profile.
+        File.WriteAllText(Path.Combine(run.Data, "game_data.xml"), File.ReadAllText(Path.Combine(run.Data, "game_data.xml")).Substring(0, 30));
+        new Run(run.Data);
+        Assert.Empty(Engine.Errors);
+        Assert.Equal("MainMenu", Application.loadedLevelName);
+        Assert.Contains("<totalCoins>0</totalCoins>", SavedXml(run));
+        Assert.NotEqual(id, Profile.userId);
     }
 
     [Fact]
