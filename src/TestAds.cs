@@ -138,11 +138,12 @@ public class TestAds : MonoBehaviour
 
     /// <summary>
     /// OnDrawGizmos runs in the editor even when not playing, and mTestCaseButtonLayout is created
-    /// only in Start. It can therefore still be null at that point.
+    /// only in Start, so it is skipped until then.
     /// </summary>
     private void OnDrawGizmos()
     {
-        mTestCaseButtonLayout.checkParametersRange();
+        if (mTestCaseButtonLayout != null)
+            mTestCaseButtonLayout.checkParametersRange();
     }
 
     private string tapPointsLabel = "saidaaa";

@@ -48,7 +48,8 @@ public class TestBilling : MonoBehaviour
 
     private void OnDrawGizmos()
     {
-        mTestCaseButtonLayout.checkParametersRange();
+        if (mTestCaseButtonLayout != null)
+            mTestCaseButtonLayout.checkParametersRange();
     }
 
     private void initBilling()

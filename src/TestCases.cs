@@ -154,7 +154,8 @@ public class TestCases : MonoBehaviour
 
     private void OnDrawGizmos()
     {
-        mTestCaseButtonLayout.checkParametersRange();
+        if (mTestCaseButtonLayout != null)
+            mTestCaseButtonLayout.checkParametersRange();
     }
 
 
