@@ -31,6 +31,7 @@ public class ContinuePopupControl : MonoBehaviour
     public static void Open()
     {
         Instance.Show();
+        Instance.Block();
         GameManager.Pause(true);
     }
     /// <summary>

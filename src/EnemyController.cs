@@ -46,8 +46,8 @@ public class EnemyController : MonoBehaviour {
   public List <SpawnSpot> Spawn (List <Spot> spots, Vector3 worldPosition) {
     List <SpawnSpot> spawnSpots = new List <SpawnSpot>();
     foreach (var spot in spots) {
-      SpawnSpot spawnSpot = null;
-      // In any mode but Running or Flying spawnSpot stays null and the spawned check throws.
+      // In any mode but Running or Flying the spot stays empty.
+      SpawnSpot spawnSpot = new SpawnSpot();
       if (Character.Instance.mode == Character.Mode.Running) {
         spawnSpot = Spawn(spot, worldPosition, floorDistribution);
       } else if (Character.Instance.mode == Character.Mode.Flying) {

@@ -86,6 +86,7 @@ public class HelpPopupControl : MonoBehaviour {
 	public void Back()
     {
 		gameObject.SetActiveRecursively(false);
+		Unblock();
 		pausePopup.ShowPopup();
 	}
 

@@ -54,9 +54,8 @@ public class LevelManager : MonoBehaviour {
         }
 
         if (currentLevel != gameManager.currentLevel) {
-            // Listeners receive the level being left, because the event fires before currentLevel
-            // is replaced.
-            GameManager.LevelUpdated(gameManager.currentLevel);
+            // Listeners receive the level being entered, before currentLevel is replaced.
+            GameManager.LevelUpdated(currentLevel);
             gameManager.currentLevel = currentLevel;
         }
     }

@@ -17,14 +17,14 @@ public class NaturesDashEffect : MonoBehaviour {
         }
         
         Character.Instance.CometMode = true;
-        // Subscribed on each enable and never removed here, so OnHit can be registered several
-        // times.
+        // Subscribed on each enable and removed on disable, so OnHit is registered once.
         weaponHit.OnHit += this.OnHit;
         Running.Instance.BlockMovement = true;
         currentTime = NaturesDash.Instance.DashTime;
     }
 
     void OnDisable() {
+        weaponHit.OnHit -= this.OnHit;
         Running.Instance.BlockMovement = false;
     }
 	

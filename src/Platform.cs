@@ -56,9 +56,9 @@ public class Platform : Environment {
 	/// Caso não encontrar retorna um log e spotsHolder recebe um holder vazio.
 	/// </summary>
 	private void LoadSpots() {
-		// TrimEnd removes any trailing characters from the set "(Clone)", so the result must match
-		// the name of the resource asset.
-		string name = gameObject.name.TrimEnd("(Clone)".ToCharArray());
+		// The "(Clone)" suffix of an instance is removed, so the result must match the name of the
+		// resource asset.
+		string name = gameObject.name.Replace("(Clone)", "");
 		spotsHolder = (PlatformSpotsHolder) Resources.Load("PlatformSpotsHolders/" + name);		
 		
 		if (!spotsHolder) {

@@ -219,7 +219,7 @@ public class Running : MonoBehaviour, IMovement
 				currSpeed.x = maxSpeed;
 			}
 			
-			speed = currSpeed;
+			Speed = currSpeed;
 			
 			runAnimation = speed.x > runFasterSpeed ? RUN_FASTER : RUN;
 		}
@@ -284,7 +284,7 @@ public class Running : MonoBehaviour, IMovement
 		// Level speed increase multiplies, so repeated levels compound.
 		currSpeed.x *= level.speedIncrease;
 		
-		speed = currSpeed;
+		Speed = currSpeed;
 		
 		// Switching to the faster run clip only takes visible effect on ground; in air it applies
 		// at the next landing.

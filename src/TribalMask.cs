@@ -36,12 +36,13 @@ public class TribalMask : EquipInGame
 	void OnEnable () {
 		if(!naturesEssence)
 			naturesEssence = (NaturesEssence)AvatarChangesManager.Instance.naturesEssence;
-		// Adds on every enable and nothing subtracts it, so each enable extends the time again.
+		// Added on every enable and subtracted on disable, so the time is extended once.
 		naturesEssence.time += TimeIncreased;
 		
 		hudIcon.active = true;
 	}
 	
 	void OnDisable () {
+		naturesEssence.time -= TimeIncreased;
 	}
 }

@@ -54,7 +54,7 @@ public class Trunk : Environment  {
 	/// Caso não encontrar retorna um log e spotsHolder tem valor nulo.
 	/// </summary>
 	private void LoadSpots() {
-		string name = gameObject.name.TrimEnd("(Clone)".ToCharArray());
+		string name = gameObject.name.Replace("(Clone)", "");
 		spotsHolder = (TrunkSpotsHolder) Resources.Load("TrunkSpotsHolders/" + name);
 
 		// spotsHolder stays null here, unlike Platform, which substitutes an empty holder.
@@ -83,8 +83,9 @@ public class Trunk : Environment  {
 		transform.position = position;
 		transform.rotation = rotation;
 		
-		// Before Start has run only the transform is set, and nothing is spawned.
-		if (started) {
+		// Before Start has run, or without a spots holder, only the transform is set, and nothing
+		// is spawned.
+		if (started && spotsHolder) {
 			EnemyController.Instance.Spawn(spotsHolder.enemiesSpots, transform.position);
 			PickupController.Instance.SpawnNormal(spotsHolder.normalSpots, transform.position);
 		}

@@ -101,6 +101,9 @@ public class FlightRuleTests
         Assert.Equal(0, NaturesTouch.Instance.level);
         Assert.Equal(5f + 1f, ((NaturesEssence)AvatarChangesManager.Instance.naturesEssence).time);
         Assert.Contains("HUD/MaskIcon: (sprite)", run.Show());
+        AvatarChangesManager.Instance.tribalMask.Desactive();
+        AvatarChangesManager.Instance.tribalMask.Active(1);
+        Assert.Equal(5f + 1f, ((NaturesEssence)AvatarChangesManager.Instance.naturesEssence).time);
     }
 
     [Fact]

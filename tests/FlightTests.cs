@@ -83,12 +83,18 @@ public class FlightTests
         Assert.True(enemy.neutralized && enemy.byNaturesEssence);
         Assert.Equal(4, LifeManager.Instance.lives);
 
+        Platform next = PlatformController.Instance.nextPlatform;
         run.Do("tap ConsumableItems/Boost1/Button");
         Assert.Equal(Character.Mode.StartingBoost, Character.Instance.mode);
         Assert.Contains("mesh Comet", run.Show());
         float start = Character.Instance.transform.position.x;
         run.Do("wait 1");
         Assert.True(Character.Instance.transform.position.y > 5, "flies up");
+        Assert.True(run.Play(() => PlatformController.Instance.nextPlatform != next, 3));
+        Assert.Equal(Character.Mode.StartingBoost, Character.Instance.mode);
+        next = PlatformController.Instance.nextPlatform;
+        Assert.Contains(Object.FindObjectsOfType(typeof(Pickup)).Cast<Component>(), p => p.gameObject.active
+            && p.transform.position.x > next.WorldBegin().x && p.transform.position.x < next.WorldEnd().x);
         Assert.True(run.Play(() => Character.Instance.mode == Character.Mode.Running, 20));
         Assert.True(Character.Instance.transform.position.x - start > 100, "lands ahead");
         run.Do("wait 0.5");
@@ -115,6 +121,7 @@ public class FlightTests
         Assert.Contains("PausePopup/ResumeButton", run.Show());
         run.Do("tap PausePopup/ResumeButton", "wait 0.5");
         Assert.DoesNotContain("PausePopup", run.Show());
+        Assert.Contains("HUD/PauseButton: <UIButton PauseButton>", run.Show());
         Assert.DoesNotContain("ad: banner", run.Show());
         Assert.True(Character.Instance.transform.position.x > at.x);
 
@@ -127,7 +134,9 @@ public class FlightTests
         run.Do("wait 4");
         Assert.Contains("ContinuePopup/YesButton", run.Show());
         Assert.True(GameManager.isPaused());
+        Assert.Contains("HUD/PauseButton: <UIButton PauseButton disabled>", run.Show());
         run.Do("tap ContinuePopup/YesButton", "wait 3");
+        Assert.Contains("HUD/PauseButton: <UIButton PauseButton>", run.Show());
         Assert.Equal(Character.Mode.Running, Character.Instance.mode);
         Assert.Equal(3, LifeManager.Instance.lives);
         Assert.Equal(1f, Time.timeScale);

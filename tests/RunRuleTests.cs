@@ -40,6 +40,27 @@ public class RunRuleTests
     }
 
     [Fact]
+    public void SpotsHoldersAreFoundByTheNameBeforeCloneAndATrunkWithoutOneSpawnsNothing()
+    {
+        Run run = Running();
+        Platform platform = PlatformController.Instance.prefabs[0];
+        Resources.Register("PlatformSpotsHolders/PlatformLane", Resources.Load("PlatformSpotsHolders/" + platform.name));
+        platform.name = "PlatformLane";
+        Object.Instantiate(platform);
+        Trunk trunk = TrunkController.Instance.prefabs[0];
+        Resources.Register("TrunkSpotsHolders/TrunkLine", Resources.Load("TrunkSpotsHolders/" + trunk.name));
+        trunk.name = "TrunkLine";
+        Object.Instantiate(trunk);
+        Trunk lost = (Trunk)Object.Instantiate(trunk);
+        lost.name = "TrunkLost";
+        run.Do("wait 0.1");
+        Assert.DoesNotContain("para PlatformLane", run.Log);
+        Assert.DoesNotContain("para TrunkLine", run.Log);
+        Assert.Contains("TrunkSpotsHolder para TrunkLost nao encontrado", run.Log);
+        lost.Reset(Vector3.zero, Quaternion.identity);
+    }
+
+    [Fact]
     public void NextPlatformsLieAheadWithinTheHeightLimits()
     {
         Run run = Running();
@@ -76,10 +97,13 @@ public class RunRuleTests
         DistanceManager.Instance.LastPosition = hero.position.x - 400;
         run.Do("wait 0.5");
         Assert.Same(GameManager.Instance.medium, GameManager.Instance.currentLevel);
-        Assert.Equal(speed * GameManager.Instance.easy.speedIncrease, global::Running.Instance.speed.x, 3);
+        Assert.Equal(speed * GameManager.Instance.medium.speedIncrease, global::Running.Instance.speed.x, 3);
         DistanceManager.Instance.LastPosition = hero.position.x - 700;
         run.Do("wait 0.5");
         Assert.Same(GameManager.Instance.hard, GameManager.Instance.currentLevel);
+        // Hard also accelerates the run a little on each step.
+        float hardSpeed = speed * GameManager.Instance.medium.speedIncrease * GameManager.Instance.hard.speedIncrease;
+        Assert.InRange(global::Running.Instance.speed.x, hardSpeed, hardSpeed + 0.5f);
     }
 
     [Fact]
