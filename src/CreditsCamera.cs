@@ -16,7 +16,7 @@ public class CreditsCamera: MonoBehaviour
     {
         width = Screen.width;
         height = Screen.height;
-        float aspectRatio = (float)Screen.width / (float)Screen.height;
+        float aspectRatio = (float)Screen.width / Screen.height;
         // Divides by the square root of the aspect ratio; at 16:9 (1.78) the size shrinks by about
         // 1.33.
         cam.orthographicSize /= Mathf.Sqrt(aspectRatio);

@@ -204,7 +204,6 @@ public class Distribution : IDistribution<string, int> {
 	/// <param name="key"> Chave do item </param>
 	/// <returns> true se a operação foi realizada </returns>
 	private bool Remove (string key, bool mustNormalize) {
-		bool result = probabilities.Remove(key);
-		return result;
+		return probabilities.Remove(key);
 	}
 }

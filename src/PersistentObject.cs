@@ -238,7 +238,7 @@ public class PersistentObject : MonoBehaviour
 		// Seconds played plus seconds since the last save, truncated to whole hours. 9000 seconds
 		// gives 2 hours.
 		UInt64 hours = (UInt64)( Profile.PlayTime + ( Time.time - Profile.lastSaveTime ) );
-		hours = hours / (UInt64)3600;
+		hours = hours / 3600;
 		Dictionary<string, float> ranges = new Dictionary<string, float>();
 		// Idea here is that we pass a dictionary with all categories and their correspondent max value
 		// so, for example, any value between 0 and 2 will belong to the first category and so on
@@ -250,6 +250,6 @@ public class PersistentObject : MonoBehaviour
 		ranges.Add( "(12 to 24)", 24.0f );
 		ranges.Add( "(More than 24)", float.MaxValue );
 		
-		return NumberGroups.Get( ranges, (float)hours );
+		return NumberGroups.Get( ranges, hours );
 	}
 }

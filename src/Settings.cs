@@ -42,23 +42,19 @@ public class Settings : MonoBehaviour {
 	
 	public static float FloatValue (string section, string key){
 		// Casts unbox, so the stored type must match exactly; an int field read as float throws.
-		float valueSetting = (float)GetPropertyValue(section, key);
-		return valueSetting;
+		return (float)GetPropertyValue(section, key);
 	}
 	
 	public static int IntValue (string section, string key){
-		int valueSetting = (int)GetPropertyValue(section, key);
-		return valueSetting;
+		return (int)GetPropertyValue(section, key);
 	}
 	
 	public static string StringValue (string section, string key){
-		string valueSetting = (string)GetPropertyValue(section, key);
-		return valueSetting;
+		return (string)GetPropertyValue(section, key);
 	}
 	
 	public static bool BoolValue (string section, string key){
-		bool valueSetting = (bool)GetPropertyValue(section, key);
-		return valueSetting;
+		return (bool)GetPropertyValue(section, key);
 	}
 	
     void Awake()

@@ -66,12 +66,10 @@ public class TestCaseButtonLayout
             return;
         }
 
-        float 	btn_h 	= (float)Screen.height/(float)btnline;
+        float 	btn_h 	= (float)Screen.height/btnline;
 
         // Width of each button in a line.
-        float 	btn_w	= (float)Screen.width/(float)ColCount;
-
-        var w = btn_w;
+        float 	btn_w	= (float)Screen.width/ColCount;
 
         var count = 0;
         foreach (ListEntry entry in mButtonList) 
@@ -81,7 +79,7 @@ public class TestCaseButtonLayout
             int x = count % ColCount;
             int y = count / ColCount;
 
-            if (GUI.Button (new Rect (w*x, btn_h*y,w, btn_h), entry.text))
+            if (GUI.Button (new Rect (btn_w*x, btn_h*y,btn_w, btn_h), entry.text))
             {
                 // The callback runs during OnGUI on the frame the button is clicked.
                 entry.deleg();
