@@ -46,7 +46,7 @@ public class CameraRunning : MonoBehaviour
 	}
 	
 	public void Reset(){
-		myTransform.rotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
+		myTransform.rotation = Quaternion.Euler(Vector3.zero);
 		UpdatePosition(true);
 	}
 	

@@ -14,6 +14,6 @@ public class Comet : MonoBehaviour {
 	void Update () 
 	{
 		// Spins about the local Y axis at rotateSpeed degrees per second.
-		cometHead.Rotate(new Vector3(0f, 1f, 0f) * Time.deltaTime * rotateSpeed);
+		cometHead.Rotate(Vector3.up * Time.deltaTime * rotateSpeed);
 	}
 }

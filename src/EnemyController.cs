@@ -32,7 +32,7 @@ public class EnemyController : MonoBehaviour {
     floorDistribution = new Distribution();
     floorDistribution.Add(LUMBERJACK, 40);
     // The weights add to 100, so about 40% of floor spots get a lumberjack.
-    floorDistribution.Add("None", 60);
+    floorDistribution.Add(Distribution.NONE, 60);
 
 
     treeManager = new Manager <Enemy>(treeEnemy, 10, null, rotation);
@@ -40,7 +40,7 @@ public class EnemyController : MonoBehaviour {
     treeDistribution.Add(TREECLIMBER, 50);
     // The weights add to 110, so a tree climber appears on about 50 of every 110 tree spots, not
     // half.
-    treeDistribution.Add("None", 60);
+    treeDistribution.Add(Distribution.NONE, 60);
   }
 
   public List <SpawnSpot> Spawn (List <Spot> spots, Vector3 worldPosition) {
@@ -74,7 +74,7 @@ public class EnemyController : MonoBehaviour {
 
     string spawn = distribution.Sort();
     // Null and "None" both mean the spot stays empty; spawned remains false.
-    if (spawn == null || spawn == "None") {
+    if (spawn == null || spawn == Distribution.NONE) {
       return spawnSpot;
     }
 

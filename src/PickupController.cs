@@ -182,7 +182,7 @@ public class PickupController : MonoBehaviour {
 		// as "None".
 		string kind = distribution.Sort();
 		
-		if (kind == null || kind == "None") {
+		if (kind == null || kind == Distribution.NONE) {
 			return spawnSpot;
 		}	
 
@@ -252,10 +252,10 @@ public class PickupController : MonoBehaviour {
 		string invOp = op == "+" ? "-" : "+";		
 
 		normal.Update(ENERGY_BONUS, op + "1");
-		normal.Update("None", invOp + "1");
+		normal.Update(Distribution.NONE, invOp + "1");
 		
 		hard.Update(BLESSED_STONE, op + "3");
-		hard.Update("None", invOp + "3");
+		hard.Update(Distribution.NONE, invOp + "3");
 	}
 	
 	/// <summary>
@@ -269,7 +269,7 @@ public class PickupController : MonoBehaviour {
 		int inc = GetPowerUpInc();
 		
 		hard.Update(POWER_UP, op + inc.ToString());
-		hard.Update("None", invOp + inc.ToString());
+		hard.Update(Distribution.NONE, invOp + inc.ToString());
 	}
 	
 	/// <summary>
@@ -285,13 +285,13 @@ public class PickupController : MonoBehaviour {
 		// 35 + 65 = 100 and "None" weighs 0, so a flying draw always yields a crystal.
 		flyDistribution.Add(ENERGY, 35);
 		flyDistribution.Add(ENERGY_BONUS, 65);		
-		flyDistribution.Add("None", 0);
+		flyDistribution.Add(Distribution.NONE, 0);
 		
 		distribution = new Distribution();
 		// 78 + 8 + 14 = 100, so every roll maps to a key.
 		distribution.Add(ENERGY, 78);
 		distribution.Add(ENERGY_BONUS, 8);
-		distribution.Add("None", 14);
+		distribution.Add(Distribution.NONE, 14);
 		
 		distributions.Add(Difficulty.NORMAL, distribution);
 		
@@ -301,7 +301,7 @@ public class PickupController : MonoBehaviour {
 		distribution.Add(BLESSED_STONE, 3 + powerUpIncrease);
 		distribution.Add(POWER_UP, 5 + powerUpIncrease);
 		distribution.Add(ENERGY_BONUS, 68 - powerUpIncrease - powerUpIncrease);
-		distribution.Add("None", 20);
+		distribution.Add(Distribution.NONE, 20);
 		
 		distributions.Add(Difficulty.HARD, distribution);
 		Debug.Log(distributions[Difficulty.HARD]);
