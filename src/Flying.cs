@@ -138,7 +138,7 @@ public class Flying : MonoBehaviour, IMovement {
         if(state != State.Died)
             state = UpdateState();
                 
-        UpdateMoviment();
+        UpdateMovement();
         
         // A press counts for one step only, so a held button must keep calling Move to keep
         // flapping.
@@ -240,7 +240,7 @@ public class Flying : MonoBehaviour, IMovement {
 		return state;
 	}
 
-	void UpdateMoviment(){	
+	void UpdateMovement(){	
 		// Gravity is always applied once here and, in Glide, a second time below, so gliding falls
 		// twice as fast.
 		moveDirection.y += acceleration.y * timePassed;        

@@ -124,7 +124,7 @@ public class PersistentObject : MonoBehaviour
 	/// TapCoins holds the last Tapjoy total, and only growth is added to TotalCoins. With TapCoins
 	/// 50 and a total of 80, 30 coins are added. A lower total changes nothing.
 	/// </summary>
-	private void upadateTapPoints( int totalPoints )
+	private void updateTapPoints( int totalPoints )
 	{
 		int points = totalPoints - Profile.TapCoins;
 		if ( points > 0 )
@@ -143,7 +143,7 @@ public class PersistentObject : MonoBehaviour
 		// The event fires whenever the total differs, even if no coins were added.
 		if ( totalPoints != Profile.TapCoins )
 		{
-			this.upadateTapPoints( totalPoints );
+			this.updateTapPoints( totalPoints );
 			if ( PersistentObject.OnTapjoyUpdated != null )
 			{
 				PersistentObject.OnTapjoyUpdated( Profile.TotalCoins.ToString() );
@@ -164,7 +164,7 @@ public class PersistentObject : MonoBehaviour
 				int tapjoyPoints = this.adObj.QueryTapPoints();
 				if ( tapjoyPoints != Profile.TapCoins )
 				{
-					this.upadateTapPoints( tapjoyPoints );
+					this.updateTapPoints( tapjoyPoints );
 					this.queriedTapPoints = false;
 					
 					if ( PersistentObject.OnTapjoyUpdated != null )
